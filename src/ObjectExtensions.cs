@@ -127,7 +127,7 @@ namespace Sellerix.ObjectExtensions
                 PropertyInfo piInstance = typeof(T).GetProperty(pi.Name, pi.PropertyType);
                 if (piInstance != null && piInstance.GetSetMethod() != null && pi.GetIndexParameters().Length == 0 && piInstance.GetIndexParameters().Length == 0)
                 {
-                    piInstance.SetValue(instance, piInstance.GetValue(@base, null), null);
+                    piInstance.SetValue(instance, pi.GetValue(@base, null), null);
                 }
             }
             return instance;

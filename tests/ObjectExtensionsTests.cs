@@ -24,6 +24,7 @@ namespace Sellerix.ObjectExtensions.Tests
 
     public class Employee : Person
     {
+        public new string Name { get; set; }
         public string Badge { get; set; }
     }
 
